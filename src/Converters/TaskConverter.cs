@@ -1,0 +1,26 @@
+using System.IO;
+using Aspose.Tasks;
+using Aspose.Tasks.Saving;
+
+namespace Calbetro.DocumentConverter.Converters
+{
+    public sealed class TaskConverter : BaseConverter
+    {
+        internal TaskConverter() { }
+
+        /// <summary>
+        /// Saves the project plan as PDF with the library's defaults. config is not used. The
+        /// result is rewound.
+        /// </summary>
+        public override MemoryStream Convert(MemoryStream source, DocumentConverterConfiguration config)
+        {
+            var task = new Project(source);
+            var pdfStream = new MemoryStream();
+
+            task.Save(pdfStream, SaveFileFormat.PDF);
+            pdfStream.Position = 0;
+
+            return pdfStream;
+        }
+    }
+}
