@@ -125,6 +125,7 @@ namespace Calbetro.DocumentConverter.Converters
                 image.Save(imageStream, jpegOptions);
             }
 
+            imageStream.Position = 0;
             return imageStream;
         }
     }
