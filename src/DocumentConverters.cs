@@ -121,6 +121,7 @@ namespace Calbetro.DocumentConverter
                 case InputFormat.Rtf:
                 case InputFormat.Doc:
                 case InputFormat.Docx:
+                case InputFormat.Html:
                     return WordConverter.Convert(source, config);
                 case InputFormat.Csv:
                 case InputFormat.Xls:
@@ -137,8 +138,6 @@ namespace Calbetro.DocumentConverter
                 case InputFormat.Jfi:
                 case InputFormat.Jfif:
                 case InputFormat.Jpeg:
-                // HTML is routed to the image converter and is loaded as an image.
-                case InputFormat.Html:
                     return PdfConverter.Convert(source, config);
                 case InputFormat.Svg:
                     return SvgConverter.Convert(source, config);

@@ -1,6 +1,8 @@
 // Stand-ins for Aspose.Words, Aspose.Cells, Aspose.Slides and Aspose.Diagram: each hands the
 // document to LibreOffice (soffice, from Debian's packages), which turns it into PDF.
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace Stubs
 {
@@ -10,21 +12,33 @@ namespace Stubs
     /// </summary>
     public abstract class OfficeDocument
     {
-        private readonly byte[] content;
         private readonly string extension;
+
+        protected byte[] Content { get; private set; }
 
         protected OfficeDocument(Stream stream, string extension)
         {
-            content = ExternalTool.ReadAll(stream);
+            Content = ExternalTool.ReadAll(stream);
             this.extension = extension;
         }
 
-        protected void SaveAsPdf(Stream output)
+        /// <summary>
+        /// Hands the document to soffice, with the input filter given or else the one that
+        /// LibreOffice picks.
+        /// </summary>
+        protected void SaveAsPdf(Stream output, string inputFilter = null)
         {
             // A profile folder of each call's own lets conversions run side by side.
-            var pdf = ExternalTool.ConvertToPdf(content, extension, "soffice", (folder, source, target) => new[] {
-                "--headless", "--norestore", "-env:UserInstallation=file://" + folder + "/profile",
-                "--convert-to", "pdf", "--outdir", folder, source,
+            var pdf = ExternalTool.ConvertToPdf(Content, extension, "soffice", (folder, source, target) => {
+                var arguments = new List<string> {
+                    "--headless", "--norestore", "-env:UserInstallation=file://" + folder + "/profile",
+                    "--convert-to", "pdf", "--outdir", folder,
+                };
+                if (inputFilter != null) {
+                    arguments.Add("--infilter=" + inputFilter);
+                }
+                arguments.Add(source);
+                return arguments;
             });
             output.Write(pdf);
         }
@@ -39,9 +53,16 @@ namespace Aspose.Words
         {
         }
 
+        /// <summary>
+        /// Content that begins with "&lt;" (after white space or a byte-order mark) is HTML and goes
+        /// through Writer's HTML filter: LibreOffice's own route for HTML (Writer/Web) drops the
+        /// first paragraph.
+        /// </summary>
         public void Save(Stream stream, SaveFormat format)
         {
-            SaveAsPdf(stream);
+            var byteOrderMark = new byte[] { 0xEF, 0xBB, 0xBF };
+            var isHtml = Content.SkipWhile(character => byteOrderMark.Contains(character) || char.IsWhiteSpace((char) character)).FirstOrDefault() == '<';
+            SaveAsPdf(stream, isHtml ? "HTML (StarWriter)" : null);
         }
     }
 

@@ -139,6 +139,16 @@ namespace Calbetro.DocumentConverter.Tests
         }
 
         [Fact]
+        public void HtmlGoesToTheWordConverterAndKeepsEveryParagraph()
+        {
+            using (var pdf = TestConverters.ConvertToPdf("<html><body><p>Alpha</p><p>Beta</p></body></html>", "html")) {
+                var text = TestConverters.Text(pdf);
+                Assert.Contains("Alpha", text);
+                Assert.Contains("Beta", text);
+            }
+        }
+
+        [Fact]
         public void SpreadsheetCellsAreInThePdf()
         {
             using (var pdf = TestConverters.ConvertToPdf("Fruit,Count\nApples,42\n", "csv")) {
