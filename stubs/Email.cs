@@ -1,5 +1,6 @@
 // Stand-in for Aspose.Email: MsgReader reads MSG and OFT files, MimeKit reads TNEF and MIME (EML,
 // EMLX) and writes the MHTML.
+using System;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -29,7 +30,7 @@ namespace Aspose.Email.Mail
                 var tnef = new TnefPart { Content = new MimeContent(new MemoryStream(data)) };
                 return new MailMessage { message = tnef.ConvertToMessage() };
             }
-            var firstLineEnd = System.Array.IndexOf(data, (byte) '\n');
+            var firstLineEnd = Array.IndexOf(data, (byte) '\n');
             var start = firstLineEnd > 0 && data.Take(firstLineEnd).All(b => char.IsDigit((char) b) || b == ' ' || b == '\r') ? firstLineEnd + 1 : 0;
             return new MailMessage { message = MimeMessage.Load(new MemoryStream(data, start, data.Length - start)) };
         }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using SkiaSharp;
 using UglyToad.PdfPig;
-using UglyToad.PdfPig.Core;
 using Xunit;
 
 namespace Calbetro.DocumentConverter.Tests

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Calbetro.DocumentConverter;
 using Calbetro.DocumentConverter.Converters;
 using UglyToad.PdfPig;
 
