@@ -73,6 +73,17 @@ namespace Calbetro.DocumentConverter.Tests
                 Assert.Equal((100, 50, 100d, 50d), (image.WidthInSamples, image.HeightInSamples, image.BoundingBox.Width, image.BoundingBox.Height));
                 Assert.Equal(UglyToad.PdfPig.Graphics.Colors.ColorSpace.DeviceRGB, image.ColorSpaceDetails.Type);
             }
+
+            // An image taller than the content box stays inside the page margins, in either orientation.
+            foreach (var isLandscape in new[] { false, true }) {
+                var orientation = new DocumentConverterConfiguration { IsLandscape = isLandscape };
+                using (var pdf = PdfDocument.Open(TestConverters.Convert(Png(1000, 2000), "png", orientation).ToArray())) {
+                    var page = pdf.GetPage(1);
+                    var box = page.GetImages().Single().BoundingBox;
+                    Assert.True(box.Left >= 25 && box.Right <= page.Width - 25 + 0.01, $"{box} on {page.Width} x {page.Height}");
+                    Assert.True(box.Bottom >= 15 - 0.01 && box.Top <= page.Height - 15 + 0.01, $"{box} on {page.Width} x {page.Height}");
+                }
+            }
         }
 
         private static byte[] Png(int width, int height)

@@ -26,17 +26,16 @@ namespace Calbetro.DocumentConverter.Converters
                 InitDocument(document, config);
 
                 var page = document.Pages.Add();
-                var marginInfo = config.Margin;
                 double scale;
                 // The source is replaced by a JPEG stream. The original stream is read here and
                 // not used again.
                 source = PrepareImage(source, config, out scale);
-                // MarginInfo takes left, bottom, right, top, which is a different order from the
-                // DocumentMargin constructor.
+                // The page already has the configured margins from InitDocument, and the scale is
+                // worked out for the box inside them, so the image adds no margin of its own.
                 var image = new Aspose.Pdf.Image {
                     ImageStream = source,
                     ImageScale = scale,
-                    Margin = new MarginInfo(marginInfo.Left, marginInfo.Bottom, marginInfo.Right, marginInfo.Top)
+                    Margin = new MarginInfo(0, 0, 0, 0)
                 };
 
                 page.Paragraphs.Add(image);
@@ -74,9 +73,9 @@ namespace Calbetro.DocumentConverter.Converters
             var margin = config.Margin;
 
             // A margin wider than the page makes this negative, which in turn makes the scales
-            // negative.
-            var pageWidth = config.PageSize.Width - margin.Left - margin.Right;
-            var pageHeight = config.PageSize.Height - margin.Top - margin.Bottom;
+            // negative. A landscape page has its width and height swapped.
+            var pageWidth = (config.IsLandscape ? config.PageSize.Height : config.PageSize.Width) - margin.Left - margin.Right;
+            var pageHeight = (config.IsLandscape ? config.PageSize.Width : config.PageSize.Height) - margin.Top - margin.Bottom;
 
             var imageStream = new MemoryStream();
 
