@@ -16,10 +16,10 @@ namespace Calbetro.DocumentConverter.Converters
         protected void InitDocument(Document pdfDocument, DocumentConverterConfiguration config)
         {
             // Receives the log of the conversion below and is not read afterwards.
-            var newDocumentStreamBuffer = new MemoryStream();
+            var conversionLog = new MemoryStream();
             // Brings the document to PDF 1.7. Objects that fail to convert are deleted rather than
             // failing the call.
-            pdfDocument.Convert(newDocumentStreamBuffer, PdfFormat.v_1_7, ConvertErrorAction.Delete);
+            pdfDocument.Convert(conversionLog, PdfFormat.v_1_7, ConvertErrorAction.Delete);
             var margin = config.Margin;
 
             pdfDocument.PageInfo.IsLandscape = config.IsLandscape;

@@ -14,10 +14,10 @@ namespace Calbetro.DocumentConverter.Converters
         /// </summary>
         public override MemoryStream Convert(MemoryStream source, DocumentConverterConfiguration config)
         {
-            var task = new Project(source);
+            var project = new Project(source);
             var pdfStream = new MemoryStream();
 
-            task.Save(pdfStream, SaveFileFormat.PDF);
+            project.Save(pdfStream, SaveFileFormat.PDF);
             pdfStream.Position = 0;
 
             return pdfStream;
