@@ -100,8 +100,7 @@ namespace Calbetro.DocumentConverter
         /// </summary>
         public MemoryStream Convert(MemoryStream source, string extension)
         {
-            var config = new DocumentConverterConfiguration();
-            return Convert(source, extension, config);
+            return Convert(source, extension, new DocumentConverterConfiguration());
         }
 
         /// <summary>
