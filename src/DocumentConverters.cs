@@ -1,13 +1,5 @@
 using System;
 using System.IO;
-using Aspose.Cells;
-using Aspose.Diagram;
-using Aspose.Email;
-using Aspose.Imaging;
-using Aspose.Pdf;
-using Aspose.Slides;
-using Aspose.Tasks;
-using Aspose.Words;
 using Calbetro.DocumentConverter.Converters;
 using Calbetro.DocumentConverter.Infrastructure;
 

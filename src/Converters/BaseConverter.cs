@@ -1,6 +1,5 @@
 using System.IO;
 using Aspose.Pdf;
-using Aspose.Pdf.Text;
 
 namespace Calbetro.DocumentConverter.Converters
 {
